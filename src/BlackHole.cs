@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Registers with the black-hole pool under its parent transform.
+/// </summary>
+public class BlackHole : SubUnit
+{
+    private void Start()
+    {
+        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.blackHolePool, gameObject);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+public class PoisionBullet : Bullet
+{
+    public override void Attack(Collider2D c)
+    {
+        if (c.gameObject.activeSelf)
+        {
+            // Still uses NORMAL; no poison condition is passed from here.
+            c.gameObject.GetComponent<IEnemy>().OnCollisionBullet(attack, Enum.CONDITION.NORMAL);
+        }
+    }
+}
