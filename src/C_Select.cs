@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -11,6 +12,7 @@ public class C_Select : MonoBehaviour
     public GameObject currentShowUnit;
     public GameObject unitObject;
     public List<GameObject> enemyList = new List<GameObject>();
+    WaitForSeconds makeEnemyTime = new WaitForSeconds(1f);
 
     /// <summary>
     /// The scene is set to SELECT here in Awake, before Start activates unitObject, so
@@ -36,6 +38,24 @@ public class C_Select : MonoBehaviour
         // Activating here, after Awake has set the scene, is what makes the preview unit begin
         // shooting.
         unitObject.SetActive(true);
+        StartCoroutine(MakeEnemy());
+    }
+
+    /// <summary>
+    /// Sends select enemies in from this object's position while the select scene is up.
+    /// </summary>
+    IEnumerator MakeEnemy()
+    {
+        GameObject enemy;
+        while (C_Scene.instance.scene == Enum.SCENE.SELECT)
+        {
+            if (EnemyPool.instance.GetSelectPool().TryGetNextObject(transform.position, transform.rotation, out enemy))
+            {
+                enemyList.Add(enemy);
+                enemy.GetComponent<IEnemy>().Move(Enum.PATTERN.SELECT);
+            }
+            yield return makeEnemyTime;
+        }
     }
 
     void InitUpgrade()

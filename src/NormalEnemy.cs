@@ -527,7 +527,7 @@ public class NormalEnemy : MonoBehaviour, IEnemy
                 {
                     StopCoroutine(move);
                     C_Select.instance.enemyList.Remove(this.gameObject);
-                    if(C_Game.instance.tutorialCount == 3)
+                    if(C_Game.instance != null && C_Game.instance.tutorialCount == 3)
                     {
                         C_Game.instance.tutorialCount++;
                         UI_Game.instance.TutorialObjectDeActive();
@@ -675,9 +675,8 @@ public class NormalEnemy : MonoBehaviour, IEnemy
                     }
                 }
                 C_Game.instance.ShakeEnemyScreen();
-                // The parent object is removed here, while the hole path removes this object
-                // itself.
-                C_Game.instance.enemyList.Remove(gameObject.transform.parent.gameObject);
+                // This object itself is removed, as the hole path removes it.
+                C_Game.instance.enemyList.Remove(gameObject);
                 gameObject.SetActive(false);
                 C_Data.instance.EnemyCount++;
                 // A kill adds time only outside pattern time.

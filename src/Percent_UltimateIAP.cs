@@ -20,6 +20,12 @@ public class Percent_UltimateIAP : MonoBehaviour
     [SerializeField]
     string uuid = "0000";
 
+    void Start()
+    {
+        UM_InAppPurchaseManager.Client.OnServiceConnected += OnBillingConnectFinishedAction;
+        UM_InAppPurchaseManager.Client.Connect();
+    }
+
    public void Restore()
     {
         MNP.ShowPreloader("SYSTEM", "LOADING");

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Registers with the chain pool under its parent transform.
+/// </summary>
+public class ChainUnit : SubUnit
+{
+    private void Start()
+    {
+        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.chainPool, gameObject);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Registers with the knockback pool under its parent transform.
+/// </summary>
+public class KnockBackUnit : SubUnit
+{
+    private void Start()
+    {
+        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.knockbackPool, gameObject);
+    }
+}

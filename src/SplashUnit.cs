@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Registers with the splash pool under its parent transform.
+/// </summary>
+public class SplashUnit : SubUnit
+{
+    private void Start()
+    {
+        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.splashPool, gameObject);
+    }
+}
