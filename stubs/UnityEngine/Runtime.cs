@@ -45,7 +45,11 @@ namespace UnityEngine
         public static void Print(string line) { log.Add(line); output?.Invoke(line); }
         internal static void Error(Exception e) { errors.Add(e.ToString()); Print("Exception: " + e); }
 
+        public static string sceneName;
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
+
+        // A template outside every scene, as a prefab: its scripts never wake, its copies do.
+        public static GameObject Prefab(string name) { var go = new GameObject(name); go.prefab = true; return go; }
 
         // Builds a scene, then wakes what it holds; the scene's objects get Start before the next frame.
         public static void Build(Action build)
@@ -168,6 +172,7 @@ namespace UnityEngine
                 var name = sceneToLoad;
                 sceneToLoad = null;
                 foreach (var go in roots.ToArray()) if (!go.lasting && !go.prefab) DestroyNow(go);
+                sceneName = name;
                 if (scenes.TryGetValue(name, out var build)) Build(build);
                 else Print("Scene '" + name + "' couldn't be loaded");
             }
@@ -251,7 +256,7 @@ namespace UnityEngine
         {
             roots.Clear(); colliders.Clear(); coroutines.Clear(); pendingStart.Clear(); invokes.Clear();
             toDestroy.Clear(); touching.Clear(); scenes.Clear(); keys.Clear(); log.Clear(); errors.Clear();
-            sceneToLoad = null; quit = false; frame = 0;
+            sceneToLoad = null; sceneName = null; quit = false; frame = 0;
             Time.time = 0; Time.timeScale = 1;
             DG.Tweening.DOTween.KillAll();
             PlayerPrefs.Reload();
