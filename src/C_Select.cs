@@ -12,7 +12,7 @@ public class C_Select : MonoBehaviour
     public GameObject currentShowUnit;
     public GameObject unitObject;
     public List<GameObject> enemyList = new List<GameObject>();
-    WaitForSeconds makeEnemyTime = new WaitForSeconds(1f);
+    WaitForSeconds makeEnemyTime = new WaitForSeconds(Value.MAKE_ENEMY_TIME);
 
     /// <summary>
     /// The scene is set to SELECT here in Awake, before Start activates unitObject, so

@@ -254,6 +254,7 @@ namespace UnityEngine
         // Forgets every object, scene, key, tween and logged line, so a test starts clean.
         public static void Reset()
         {
+            foreach (var go in Objects().ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             roots.Clear(); colliders.Clear(); coroutines.Clear(); pendingStart.Clear(); invokes.Clear();
             toDestroy.Clear(); touching.Clear(); scenes.Clear(); keys.Clear(); log.Clear(); errors.Clear();
             sceneToLoad = null; sceneName = null; quit = false; frame = 0;
