@@ -549,7 +549,8 @@ public class NormalEnemy : MonoBehaviour, IEnemy
                         C_Game.instance.ShakeScreen();
 
                         // A big enemy reaching the hole breaks three equipped helpers, or ends the
-                        // game if there are three or fewer. A normal enemy breaks helper 0; the
+                        // game if there are three or fewer. Each break removes helper 0 after the
+                        // same wait, as the list shifts down. A normal enemy breaks helper 0; the
                         // particle is sent only when helpers exist.
                         if (this.transform.localScale.x == 3)
                         {
@@ -565,13 +566,13 @@ public class NormalEnemy : MonoBehaviour, IEnemy
                                 {
                                     breakParticle2.transform.DOMove(C_Game.instance.equipItemList[1].transform.GetChild(0).position, 0.3f).OnComplete(() => breakParticle2.SetActive(false));
                                 }
-                                C_Game.instance.StartCoroutine(C_Game.instance.BreakSubUnit(1));
+                                C_Game.instance.StartCoroutine(C_Game.instance.BreakSubUnit(0));
 
                                 if (EnemyPool.instance.breakSubUnitPool.TryGetNextObject(gameObject.transform.position, new Quaternion(0, 0, 0, 0), out breakParticle3))
                                 {
                                     breakParticle3.transform.DOMove(C_Game.instance.equipItemList[2].transform.GetChild(0).position, 0.3f).OnComplete(() => breakParticle3.SetActive(false));
                                 }
-                                C_Game.instance.StartCoroutine(C_Game.instance.BreakSubUnit(2));
+                                C_Game.instance.StartCoroutine(C_Game.instance.BreakSubUnit(0));
                                 
                             }
                             else
