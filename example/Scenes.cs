@@ -12,7 +12,8 @@ namespace WhiteHoleExample
     public static class Scenes
     {
         public const string First = "01. Loading", Lobby = "02. Lobby", Select = "03. Select", Game = "04. Game";
-        const float Orbit = 4.2f;
+        // The unit's orbit: where the tutorial's first item stops (4.5 × WORLD_SCALE).
+        const float Orbit = 5.4f;
 
         public static void Register()
         {

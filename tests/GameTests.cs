@@ -80,7 +80,7 @@ public class GameTests : GameTest
         Assert.Equal(time - 0.8f - Runtime.FrameTime, G.Time, 3);
 
         var other = Active(G.enemyList);
-        other.transform.position = new Vector3(0, -5.6f, 0);
+        other.transform.position = new Vector3(0, -6.8f, 0);
         Runtime.Step();
         Assert.True(PutAway(other));
     }
@@ -88,7 +88,7 @@ public class GameTests : GameTest
     // Put away, or already sent out again from the centre by its pool.
     static bool PutAway(GameObject g) => !g.activeSelf || g.transform.position.magnitude < 1;
 
-    static Vector3 Orbit(float degrees) => Quaternion.Euler(0, 0, degrees - 90) * new Vector3(0, 4.2f, 0);
+    static Vector3 Orbit(float degrees) => Quaternion.Euler(0, 0, degrees - 90) * new Vector3(0, 5.4f, 0);
 
     [Fact]
     public void ItemsBecomeSubUnitsOrBurstAtTheHolesEdge()
@@ -98,7 +98,7 @@ public class GameTests : GameTest
         var kind = G.equipItemList[0].name.Replace("(Clone)", "");
         var counter = new[] { UI.chain, UI.splash, UI.guide, UI.canon }[new[] { "CHAIN", "SPLASH", "GUIDE", "NOCKBACK" }.ToList().IndexOf(kind)];
         Assert.Equal("x1", counter.text);
-        Assert.Equal(4.2f, ((Vector2)G.equipItemList[0].transform.GetChild(0).position).magnitude, 2);
+        Assert.Equal(5.4f, ((Vector2)G.equipItemList[0].transform.GetChild(0).position).magnitude, 2);
 
         Assert.True(Until(() => Active(G.itemList) != null, 2));
         var item = Active(G.itemList);
@@ -123,10 +123,12 @@ public class GameTests : GameTest
         Assert.Contains(sub.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
         Assert.Equal("blue", Active(G.enemyList).GetComponent<NormalEnemy>().body.GetComponent<SpriteRenderer>().sprite.name);
 
+        C_Data.instance.EnemyCount = 99;
         Assert.True(AimUntil(() => C_Data.instance.Coin > 100, 10));
         Assert.Equal(103, (int)C_Data.instance.Coin);
         Assert.Equal("+3", UI.plusCoin.text);
-        Assert.Equal(1, (int)C_Data.instance.EnemyCount);
+        Assert.Equal(100, (int)C_Data.instance.EnemyCount);
+        Assert.True(Logged("achievement unlocked whiteHole_enemy100"));
         Assert.Equal(G.killEnemyUpTime, G.Time, 3);
         Assert.DoesNotContain(G.enemyList, e => !e.activeSelf);
 
