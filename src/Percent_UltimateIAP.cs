@@ -20,6 +20,9 @@ public class Percent_UltimateIAP : MonoBehaviour
     [SerializeField]
     string uuid = "0000";
 
+    /// <summary>
+    /// Connects billing once, when this lasting object starts; the result is logged below.
+    /// </summary>
     void Start()
     {
         UM_InAppPurchaseManager.Client.OnServiceConnected += OnBillingConnectFinishedAction;

@@ -25,9 +25,8 @@ namespace UnityEngine
     {
         public Color startColor = Color.white;
         public float startSize = 1;
-        public int cleared;
         public MainModule main => new MainModule { system = this };
-        public void Clear() { cleared++; }
+        public void Clear() { }
         public struct MainModule
         {
             internal ParticleSystem system;
@@ -44,8 +43,7 @@ namespace UnityEngine
         public AudioClip clip;
         public bool isPlaying, isPaused;
         public AudioClip lastOneShot;
-        public int oneShots;
-        public void PlayOneShot(AudioClip c) { lastOneShot = c; oneShots++; }
+        public void PlayOneShot(AudioClip c) { lastOneShot = c; }
         public void Play() { isPlaying = true; isPaused = false; }
         public void PlayDelayed(float delay) => Play();
         public void Pause() { if (isPlaying) isPaused = true; }
