@@ -106,11 +106,11 @@ namespace WhiteHoleExample
             }
             foreach (var ui in Runtime.Find<MonoBehaviour>().Where(m => m is UI_Lobby || m is UI_Game))
             {
-                var f = ui.GetType().GetField("sound");
-                o.Add($"sound icon: {((Image)f.GetValue(ui)).sprite?.name}, music icon: {((Image)ui.GetType().GetField("music").GetValue(ui)).sprite?.name}");
+                var (sound, music) = ui is UI_Lobby lobby ? (lobby.sound, lobby.music) : (((UI_Game)ui).sound, ((UI_Game)ui).music);
+                o.Add($"sound icon: {sound.sprite?.name}, music icon: {music.sprite?.name}");
             }
-            var music = C_Sound.instance.musicSource;
-            o.Add($"music: {(music.isPlaying && !music.isPaused ? music.clip?.name : "none")}");
+            var source = C_Sound.instance.musicSource;
+            o.Add($"music: {(source.isPlaying && !source.isPaused ? source.clip?.name : "none")}");
             if (Runtime.Find<UI_LobbyJoyStick>().FirstOrDefault() is UI_LobbyJoyStick dial)
                 o.Add($"dial: {dial.joyStickCenter.transform.eulerAngles.z:F0}°, lit: {string.Join(", ", new[] { dial.start, dial.facebook, dial.setting }.Where(i => i.sprite != null && i.sprite.name.EndsWith("On")).Select(i => i.name))}");
             if (C_Select.instance != null)

@@ -79,7 +79,8 @@ namespace UnityEngine
             {
                 if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                 if (active && !mb.awoken) { mb.awoken = true; mb.Send("Awake"); }
-                bool should = active && mb.enabled && !mb.destroyed && go.activeInHierarchy;
+                // Awake may have turned the object off, so activity is read again.
+                bool should = mb.enabled && go.activeInHierarchy;
                 if (should && !mb.live)
                 {
                     mb.live = true;
