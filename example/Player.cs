@@ -13,7 +13,7 @@ namespace WhiteHoleExample
 {
     public static class Player
     {
-        public const string Help = "commands: wait S | tap TYPE.METHOD [N] | touch X Y | drag X Y | release | key escape | popup [ACTION] | show | quit";
+        public const string Help = "commands: wait S | tap TYPE.METHOD [N] | touch X Y | drag X Y | release | key escape [S] | popup [ACTION] | show | quit";
 
         // Builds the first scene and runs the frames that open the lobby.
         public static void Start()
@@ -46,7 +46,7 @@ namespace WhiteHoleExample
                     case "release": Pointer<IPointerUpHandler>(w, (h, e) => h.OnPointerUp(e)); break;
                     case "key":
                         if (w[1] != "escape") throw new ArgumentException("unknown key " + w[1]);
-                        Runtime.keys.Add(KeyCode.Escape); Runtime.Step(); Runtime.keys.Clear();
+                        Runtime.keys.Add(KeyCode.Escape); Wait(w.Length > 2 ? Num(w[2]) : Runtime.FrameTime); Runtime.keys.Clear();
                         break;
                     case "popup":
                         var popup = MNPopup.shown.LastOrDefault() ?? throw new ArgumentException("no popup on show");

@@ -137,6 +137,7 @@ public class C_AD : MonoBehaviour
 
     void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
     {
+        eventSuccess = true;
     }
 
     void BannerAdLoadedEvent()
@@ -168,7 +169,7 @@ public class C_AD : MonoBehaviour
     {
     }
     /// <summary>
-    /// Coins are granted when the video closes, not through the rewarded event below.
+    /// Coins are granted when the video closes, and only if the rewarded event below came first.
     /// </summary>
     void RewardedVideoAdClosedEvent()
     {
@@ -176,7 +177,8 @@ public class C_AD : MonoBehaviour
 
         tracker.triggerSeeAdsReward();
 
-        StartCoroutine(C_Game.instance.MakeCoin());
+        if (eventSuccess)
+            StartCoroutine(C_Game.instance.MakeCoin());
         eventSuccess = false;
     }
     void RewardedVideoAvailabilityChangedEvent(bool available)

@@ -98,8 +98,8 @@ public class C_Enemy : MonoBehaviour
                 if (C_Game.instance.gameEnum == Enum.GAME.DEFENSE)
                 {
 
-                    // When the pool is empty nothing yields, so the loop retries in the same frame
-                    // until an object frees up.
+                    // When the pool is empty the loop waits a frame and tries again until an
+                    // object frees up.
                     if (EnemyPool.instance.GetPool().TryGetNextObject(this.gameObject.transform.position, this.gameObject.transform.rotation, out enemy))
                     {
                         C_Game.instance.enemyList.Add(enemy);
@@ -110,6 +110,7 @@ public class C_Enemy : MonoBehaviour
                         enemy.GetComponent<IEnemy>().Move(Enum.PATTERN.DEFENSE);
                         yield return new WaitForSeconds(responTime);
                     }
+                    else yield return null;
                 }
 
                 //슈팅 게임
@@ -208,6 +209,7 @@ public class C_Enemy : MonoBehaviour
                             enemy.GetComponent<IEnemy>().Move(pattern);
                             yield return new WaitForSeconds(responTime);
                         }
+                        else yield return null;
                     }
                     else yield return new WaitForSeconds(Value.MAKE_ENEMY_TIME);
                 }

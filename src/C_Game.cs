@@ -323,13 +323,13 @@ public class C_Game : MonoBehaviour
     /// Instantiate names the copy "SPLASH(Clone)", which is the name BreakSubUnit matches when it
     /// decrements SplashNumber.
     /// </summary>
-    public void MakeSubUnit()
+    public void MakeSubUnit(GameObject item)
     {
         Transform subUnit = Instantiate<Transform>(C_Data.instance.ReturnSubUnit("SPLASH"), new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0), instance.subUnitParent).transform;
         SplashNumber++;
-        // Takes the angle of this object's position seen from the origin, minus 90 so the unit's
-        // local up axis points along it. A position of (0, 1) gives 0.
-        float angle = Mathf.Atan2(transform.position.y, transform.position.x) * Mathf.Rad2Deg - 90;
+        // Takes the angle of the picked item's position seen from the origin, minus 90 so the
+        // unit's local up axis points along it. A position of (0, 1) gives 0.
+        float angle = Mathf.Atan2(item.transform.position.y, item.transform.position.x) * Mathf.Rad2Deg - 90;
         subUnit.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
         subUnit.GetChild(0).localScale = new Vector3(0, 0, 1);
@@ -340,7 +340,7 @@ public class C_Game : MonoBehaviour
         // it by index.
         instance.equipItemList.Add(subUnit.gameObject);
 
-        instance.itemList.Remove(gameObject);
+        instance.itemList.Remove(item);
     }
 
     /// <summary>

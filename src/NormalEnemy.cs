@@ -87,9 +87,10 @@ public class NormalEnemy : MonoBehaviour, IEnemy
             
             if(C_Scene.instance.scene == Enum.SCENE.GAME)
             {
-                // Kills any scale tween still running from the pooled enemy's previous life so the
-                // pop-in starts from zero.
+                // Kills any scale tween and fade still running from the pooled enemy's previous
+                // life so the pop-in starts from zero and the body stays opaque.
                 transform.DOKill();
+                sr.DOKill();
                 transform.localScale = new Vector3(0,0,1);
 
                 var randomScale = Random.Range(0.8f, 1.2f);

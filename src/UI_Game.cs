@@ -113,7 +113,7 @@ public class UI_Game : MonoBehaviour {
     public GameObject tutorialPopup;
     #endregion
 
-    WaitForSeconds ws = new WaitForSeconds(0.1f);
+    WaitForSecondsRealtime ws = new WaitForSecondsRealtime(0.1f);
     [Header("背景UI")]
     public GameObject imageBG;
 
@@ -134,12 +134,12 @@ public class UI_Game : MonoBehaviour {
     }
 
     /// <summary>
-    /// Polls Escape every frame. After handling a press it waits 0.1 s, so a held key does not
-    /// toggle the pause popup on and off each frame.
+    /// Polls Escape every frame and handles a press once, however long the key is held. After it
+    /// waits 0.1 s of real time, which also passes while the pause sets the time scale to 0.
     /// </summary>
     IEnumerator Updates() {
         while (true) {
-            if (Input.GetKey(KeyCode.Escape)) {
+            if (Input.GetKeyDown(KeyCode.Escape)) {
                 C_Sound.instance.PlayButton();
                 // Only the first open layer is handled per press, in this order: credit popup,
                 // pause popup, game over, then opening pause.
@@ -160,7 +160,7 @@ public class UI_Game : MonoBehaviour {
                     Time.timeScale = 0;
                     pausePopup.SetActive(true);
                 }
-                // ws is reused so each press does not allocate a new WaitForSeconds.
+                // ws is reused so each press does not allocate a new WaitForSecondsRealtime.
                 yield return ws;
             }
             else {

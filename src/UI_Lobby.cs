@@ -90,9 +90,9 @@ public class UI_Lobby : MonoBehaviour
     {
         while (true)
         {
-            // GetKey stays true while the key is held, so the 0.1 s wait after handling keeps one
-            // press from toggling the popup on every frame.
-            if (Input.GetKey(KeyCode.Escape))
+            // GetKeyDown is true only in the frame of the press, so a held key toggles the popup
+            // once.
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 C_Sound.instance.PlayButton();
                 // 1순위 별점 팝업

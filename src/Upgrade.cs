@@ -43,7 +43,7 @@ public class Upgrade : MonoBehaviour
         // The cost grows with the square of the level: (first_cost + 100 * lv * (lv - 1)) * grade.
         // For example, first_cost 50, lv 3 and grade 2 give (50 + 600) * 2 = 1300. At lv 0 or 1
         // the middle term is zero.
-        T_COST.text = ((first_cost + (100 * (lv * (lv - 1)))) * grade).ToString();
+        T_COST.text = ((first_cost + (100 * (this.lv * (this.lv - 1)))) * grade).ToString();
         big_upgrade.SetActive(true);
         UpdateContextText();
         SetUpgradeActive();

@@ -1,7 +1,7 @@
 // Stand-in for the ironSource ad SDK. Not the ad service: init and loads succeed, loadBanner raises
 // the banner-loaded event, loadInterstitial makes one ready, showInterstitial raises opened then
-// closed, showRewardedVideo raises opened, rewarded and closed (the player watched it). Each call
-// prints one line.
+// closed, showRewardedVideo raises opened, rewarded and closed (the player watched it), or opened
+// and closed when a test has set closesVideoEarly. Each call prints one line.
 using System;
 using UnityEngine;
 
@@ -23,10 +23,11 @@ public static class IronSourceEvents
     internal static void BannerLoaded() => onBannerAdLoadedEvent?.Invoke();
     internal static void InterstitialReady() => onInterstitialAdReadyEvent?.Invoke();
     internal static void InterstitialShown() { onInterstitialAdOpenedEvent?.Invoke(); onInterstitialAdShowSucceededEvent?.Invoke(); onInterstitialAdClosedEvent?.Invoke(); }
-    internal static void RewardedShown()
+    internal static void RewardedShown(bool watched)
     {
-        onRewardedVideoAdOpenedEvent?.Invoke(); onRewardedVideoAdStartedEvent?.Invoke(); onRewardedVideoAdEndedEvent?.Invoke();
-        onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement()); onRewardedVideoAdClosedEvent?.Invoke();
+        onRewardedVideoAdOpenedEvent?.Invoke(); onRewardedVideoAdStartedEvent?.Invoke();
+        if (watched) { onRewardedVideoAdEndedEvent?.Invoke(); onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement()); }
+        onRewardedVideoAdClosedEvent?.Invoke();
     }
     internal static void Reset()
     {
@@ -37,7 +38,7 @@ public static class IronSourceEvents
 public class IronSource
 {
     public static readonly IronSource Agent = new IronSource();
-    public bool initialized, bannerShown, interstitialReady;
+    public bool initialized, bannerShown, interstitialReady, closesVideoEarly;
 
     static void Print(string s) => Runtime.Print("[ad] " + s);
     public void setUserId(string id) { }
@@ -52,7 +53,7 @@ public class IronSource
     public bool isInterstitialReady() => interstitialReady;
     public void showInterstitial() { interstitialReady = false; Print("interstitial shown"); IronSourceEvents.InterstitialShown(); }
     public bool isRewardedVideoAvailable() => initialized;
-    public void showRewardedVideo() { Print("rewarded video watched"); IronSourceEvents.RewardedShown(); }
+    public void showRewardedVideo() { Print(closesVideoEarly ? "rewarded video closed early" : "rewarded video watched"); IronSourceEvents.RewardedShown(!closesVideoEarly); }
 
-    internal static void Reset() { Agent.initialized = Agent.bannerShown = Agent.interstitialReady = false; IronSourceEvents.Reset(); }
+    internal static void Reset() { Agent.initialized = Agent.bannerShown = Agent.interstitialReady = Agent.closesVideoEarly = false; IronSourceEvents.Reset(); }
 }

@@ -207,15 +207,51 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void TheRewardedVideoCreditsTheRunsCoinsAgain()
+    public void AnEnemyThatLeftTheOrbitComesBackWhole()
+    {
+        StartRun();
+        Assert.True(Until(() => Active(G.enemyList) != null, 5));
+        var enemy = Active(G.enemyList);
+        enemy.transform.position = new Vector3(0, -9, 0);
+        Runtime.Step();
+        Assert.False(enemy.activeSelf);
+        Assert.True(Until(() => enemy.activeSelf, 0.25f));
+        var body = enemy.GetComponent<NormalEnemy>().body.GetComponent<SpriteRenderer>();
+        Assert.False(Until(() => !enemy.activeSelf || body.color.a < 1, 0.4f));
+    }
+
+    // Without a free enemy the spawner waits a frame, in the avoid and the shooting phase.
+    [Fact]
+    public void TheSpawnerWaitsWhileEveryPooledEnemyIsOut()
+    {
+        static void UseUpThePools()
+        {
+            foreach (var pool in EnemyPool.instance.enemyPool)
+            {
+                pool.autoResize = false;
+                foreach (Transform t in pool.transform) t.gameObject.SetActive(true);
+            }
+        }
+        StartRun();
+        UseUpThePools();
+        var run = System.Threading.Tasks.Task.Run(() => { ToShooting(); UseUpThePools(); Do("wait 2"); });
+        Assert.True(run.Wait(30000));
+        Assert.Equal(Enum.GAME.SHOOTING, G.gameEnum);
+    }
+
+    [Theory]
+    [InlineData(false, 12)]
+    [InlineData(true, 0)]
+    public void TheRewardedVideoCreditsTheRunsCoinsAgain(bool closedEarly, int credited)
     {
         StartRun();
         ToGameOver();
         G.inGameCoinCount = 12;
         int coins = C_Data.instance.Coin;
+        IronSource.Agent.closesVideoEarly = closedEarly;
         Do("tap UI_Game.B_AD", "wait 1");
-        Assert.True(Logged("[ad] rewarded video watched"));
-        Assert.Equal(coins + 12, (int)C_Data.instance.Coin);
+        Assert.True(Logged(closedEarly ? "[ad] rewarded video closed early" : "[ad] rewarded video watched"));
+        Assert.Equal(coins + credited, (int)C_Data.instance.Coin);
         Assert.False(UI.ShowAdButton.activeSelf);
     }
 
@@ -247,13 +283,20 @@ public class GameTests : GameTest
         Assert.False(UI.pausePopup.activeSelf);
         Do("wait 0.2", "key escape", "tap UI_Game.B_RESUME");
         Assert.Equal(1, Time.timeScale);
+        // Escape closes the pause that it opened, while the time scale is 0.
+        Do("wait 0.2", "key escape", "wait 0.2", "key escape");
+        Assert.False(UI.pausePopup.activeSelf);
+        Assert.Equal(1, Time.timeScale);
 
         Do("tap UI_Game.B_SOUND", "tap UI_Game.B_MUSIC");
         Assert.Equal("offSprite", UI.sound.sprite.name);
         Assert.False(C_Data.instance.Music || C_Sound.instance.musicSource.isPlaying);
         Do("tap UI_Game.B_CREDIT");
         Assert.True(UI.creditPopup.activeSelf);
-        Do("tap UI_Game.B_CREDIT_CLOSE", "tap UI_Game.B_RATEUS", "tap UI_Game.B_LEADERBOARD", "tap UI_Game.B_ACHIVEMENT");
+        // A held Escape closes the credit and does not go on to open the pause.
+        Do("wait 0.2", "key escape 0.15");
+        Assert.False(UI.creditPopup.activeSelf || UI.pausePopup.activeSelf);
+        Do("tap UI_Game.B_CREDIT", "tap UI_Game.B_CREDIT_CLOSE", "tap UI_Game.B_RATEUS", "tap UI_Game.B_LEADERBOARD", "tap UI_Game.B_ACHIVEMENT");
         Assert.False(UI.creditPopup.activeSelf);
         Assert.True(Logged("[open] market://details?id=") && Logged("[games] leaderboards") && Logged("[games] achievements"));
     }

@@ -66,7 +66,10 @@ public class LobbyTests : GameTest
         Assert.True(UI_Lobby.instance.exitPopup.activeSelf);
         Do("wait 0.2", "key escape");
         Assert.False(UI_Lobby.instance.exitPopup.activeSelf);
-        Do("wait 0.2", "key escape", "tap UI_Lobby.B_EXIT_NO");
+        // A key held past the 0.1 s wait still opens the popup once.
+        Do("wait 0.2", "key escape 0.15");
+        Assert.True(UI_Lobby.instance.exitPopup.activeSelf);
+        Do("tap UI_Lobby.B_EXIT_NO");
         Assert.False(UI_Lobby.instance.exitPopup.activeSelf);
         Do("tap UI_Lobby.B_FACEBOOK", "tap UI_Lobby.B_YOUTUBE", "tap UI_Lobby.B_MOREGAME");
         Assert.True(Logged("[open] https://www.youtube.com/") && Logged("[open] https://play.google.com/store/apps/dev"));

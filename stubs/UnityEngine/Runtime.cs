@@ -10,6 +10,8 @@ namespace UnityEngine
 {
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    // Counts unscaled time, so it ends while the time scale is 0.
+    public sealed class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; } }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -37,6 +39,8 @@ namespace UnityEngine
         public static int frame;
         public static bool quit;
         public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> keysBefore = new HashSet<KeyCode>();
+        internal static float realtime;
         // Everything printed: Debug.Log, addresses, ads, analytics, game services, billing, popups.
         public static readonly List<string> log = new List<string>();
         public static readonly List<string> errors = new List<string>();
@@ -107,6 +111,7 @@ namespace UnityEngine
             co.wait = co.routine.Current;
             co.frame = frame;
             if (co.wait is WaitForSeconds w) co.until = Time.time + w.seconds;
+            if (co.wait is WaitForSecondsRealtime r) co.until = realtime + r.seconds;
         }
 
         static bool Ready(Coroutine co)
@@ -114,6 +119,7 @@ namespace UnityEngine
             switch (co.wait)
             {
                 case WaitForSeconds _: return Time.time >= co.until - 1e-5f;
+                case WaitForSecondsRealtime _: return realtime >= co.until - 1e-5f;
                 case Coroutine other: return other.done;
                 case WWW www: return www.isDone;
                 default: return true;
@@ -128,6 +134,7 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
+            realtime += FrameTime;
 
             while (pendingStart.Count > 0)
             {
@@ -177,6 +184,7 @@ namespace UnityEngine
                 if (scenes.TryGetValue(name, out var build)) Build(build);
                 else Print("Scene '" + name + "' couldn't be loaded");
             }
+            keysBefore.Clear(); keysBefore.UnionWith(keys);
         }
 
         static void DestroyNow(Object o)
@@ -257,9 +265,9 @@ namespace UnityEngine
         {
             foreach (var go in Objects().ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             roots.Clear(); colliders.Clear(); coroutines.Clear(); pendingStart.Clear(); invokes.Clear();
-            toDestroy.Clear(); touching.Clear(); scenes.Clear(); keys.Clear(); log.Clear(); errors.Clear();
+            toDestroy.Clear(); touching.Clear(); scenes.Clear(); keys.Clear(); keysBefore.Clear(); log.Clear(); errors.Clear();
             sceneToLoad = null; sceneName = null; quit = false; frame = 0;
-            Time.time = 0; Time.timeScale = 1;
+            Time.time = realtime = 0; Time.timeScale = 1;
             DG.Tweening.DOTween.KillAll();
             PlayerPrefs.Reload();
             IronSource.Reset(); UM_GameServiceManager.Reset(); UM_InAppPurchaseManager.Reset(); MNPopup.Reset();

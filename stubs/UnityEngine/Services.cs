@@ -21,7 +21,11 @@ namespace UnityEngine
     }
 
     public enum KeyCode { Escape }
-    public static class Input { public static bool GetKey(KeyCode k) => Runtime.keys.Contains(k); }
+    public static class Input
+    {
+        // True only in the first frame that the key is held.
+        public static bool GetKeyDown(KeyCode k) => Runtime.keys.Contains(k) && !Runtime.keysBefore.Contains(k);
+    }
 
     public static class Application
     {
