@@ -222,7 +222,7 @@ public class GameTests : GameTest
 
     // Without a free enemy the spawner waits a frame, in the avoid and the shooting phase.
     [Fact]
-    public void TheSpawnerWaitsWhileEveryPooledEnemyIsOut()
+    public async System.Threading.Tasks.Task TheSpawnerWaitsWhileEveryPooledEnemyIsOut()
     {
         static void UseUpThePools()
         {
@@ -235,7 +235,8 @@ public class GameTests : GameTest
         StartRun();
         UseUpThePools();
         var run = System.Threading.Tasks.Task.Run(() => { ToShooting(); UseUpThePools(); Do("wait 2"); });
-        Assert.True(run.Wait(30000));
+        Assert.Same(run, await System.Threading.Tasks.Task.WhenAny(run, System.Threading.Tasks.Task.Delay(30000)));
+        await run;
         Assert.Equal(Enum.GAME.SHOOTING, G.gameEnum);
     }
 
