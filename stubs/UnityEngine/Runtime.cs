@@ -40,7 +40,6 @@ namespace UnityEngine
         public static bool quit;
         public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> keysBefore = new HashSet<KeyCode>();
-        internal static float realtime;
         // Everything printed: Debug.Log, addresses, ads, analytics, game services, billing, popups.
         public static readonly List<string> log = new List<string>();
         public static readonly List<string> errors = new List<string>();
@@ -111,7 +110,7 @@ namespace UnityEngine
             co.wait = co.routine.Current;
             co.frame = frame;
             if (co.wait is WaitForSeconds w) co.until = Time.time + w.seconds;
-            if (co.wait is WaitForSecondsRealtime r) co.until = realtime + r.seconds;
+            if (co.wait is WaitForSecondsRealtime r) co.until = frame * FrameTime + r.seconds;
         }
 
         static bool Ready(Coroutine co)
@@ -119,7 +118,7 @@ namespace UnityEngine
             switch (co.wait)
             {
                 case WaitForSeconds _: return Time.time >= co.until - 1e-5f;
-                case WaitForSecondsRealtime _: return realtime >= co.until - 1e-5f;
+                case WaitForSecondsRealtime _: return frame * FrameTime >= co.until - 1e-5f;
                 case Coroutine other: return other.done;
                 case WWW www: return www.isDone;
                 default: return true;
@@ -134,7 +133,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            realtime += FrameTime;
 
             while (pendingStart.Count > 0)
             {
@@ -267,7 +265,7 @@ namespace UnityEngine
             roots.Clear(); colliders.Clear(); coroutines.Clear(); pendingStart.Clear(); invokes.Clear();
             toDestroy.Clear(); touching.Clear(); scenes.Clear(); keys.Clear(); keysBefore.Clear(); log.Clear(); errors.Clear();
             sceneToLoad = null; sceneName = null; quit = false; frame = 0;
-            Time.time = realtime = 0; Time.timeScale = 1;
+            Time.time = 0; Time.timeScale = 1;
             DG.Tweening.DOTween.KillAll();
             PlayerPrefs.Reload();
             IronSource.Reset(); UM_GameServiceManager.Reset(); UM_InAppPurchaseManager.Reset(); MNPopup.Reset();
