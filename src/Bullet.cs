@@ -55,7 +55,7 @@ public abstract class Bullet : MonoBehaviour, IBullet
                 Attack(c);
                 if (this.gameObject.activeSelf == true)
                 {
-                    StartCoroutine(DisableObejct());
+                    StartCoroutine(DisableObject());
                 }
             }
         }
@@ -67,7 +67,7 @@ public abstract class Bullet : MonoBehaviour, IBullet
             }
             if (this.gameObject.activeSelf == true)
             {
-                StartCoroutine(DisableObejct());
+                StartCoroutine(DisableObject());
             }
         }
     }
@@ -75,7 +75,7 @@ public abstract class Bullet : MonoBehaviour, IBullet
     /// <summary>
     /// Puts the bullet away; its collider goes off at once so it hits nothing more.
     /// </summary>
-    protected IEnumerator DisableObejct()
+    protected IEnumerator DisableObject()
     {
         c.enabled = false;
         yield return null;

@@ -14,7 +14,7 @@ public class C_Enemy : MonoBehaviour
     public bool stop = false;
     public Vector3 direction;
     private Enum.PATTERN pattern = Enum.PATTERN.NORMAL;
-    private float responTime;
+    private float respawnTime;
     private Coroutine makeEnemyCoroutine;
 
     //초기값
@@ -106,9 +106,9 @@ public class C_Enemy : MonoBehaviour
                         enemy.transform.localScale = new Vector3(1f * Value.WORLD_SCALE, 1f * Value.WORLD_SCALE, 1);
                         // Delay shrinks as the stage grows, e.g. stage 0 waits MAKE_ENEMY_TIME/30
                         // and stage 30 waits MAKE_ENEMY_TIME/60.
-                        responTime = (Value.MAKE_ENEMY_TIME) / (30f + C_Game.instance.Stage);
+                        respawnTime = (Value.MAKE_ENEMY_TIME) / (30f + C_Game.instance.Stage);
                         enemy.GetComponent<IEnemy>().Move(Enum.PATTERN.DEFENSE);
-                        yield return new WaitForSeconds(responTime);
+                        yield return new WaitForSeconds(respawnTime);
                     }
                     else yield return null;
                 }
@@ -177,7 +177,7 @@ public class C_Enemy : MonoBehaviour
 
                             C_Game.instance.enemyList.Add(enemy);
                             enemy.transform.localScale = new Vector3(1f * Value.WORLD_SCALE, 1f * Value.WORLD_SCALE, 1);
-                            // The default branch leaves responTime at whatever the previous spawn
+                            // The default branch leaves respawnTime at whatever the previous spawn
                             // set.
                             switch (pattern)
                             {
@@ -185,29 +185,29 @@ public class C_Enemy : MonoBehaviour
                                     // Upgrade level 0 trims the base time by lv/3000 before the
                                     // stage divisor; a high enough level can drive the delay to
                                     // zero or below, which spawns every frame.
-                                    responTime = (Value.MAKE_ENEMY_TIME - C_Data.instance.upgrade.upgradeList[0].lv / 3000f) / (1.7f + C_Game.instance.Stage / 7f);
+                                    respawnTime = (Value.MAKE_ENEMY_TIME - C_Data.instance.upgrade.upgradeList[0].lv / 3000f) / (1.7f + C_Game.instance.Stage / 7f);
                                     break;
                                 case Enum.PATTERN.ROTATE:
-                                    responTime = (Value.MAKE_ENEMY_TIME - C_Data.instance.upgrade.upgradeList[0].lv / 3000f) / (7.5f + C_Game.instance.Stage / 7f);
+                                    respawnTime = (Value.MAKE_ENEMY_TIME - C_Data.instance.upgrade.upgradeList[0].lv / 3000f) / (7.5f + C_Game.instance.Stage / 7f);
                                     direction = new Vector2(direction.x + 0.1f, direction.y + 0.1f).normalized;
                                     break;
                                 case Enum.PATTERN.CONGESTION:
-                                    responTime = (Value.MAKE_ENEMY_TIME - C_Data.instance.upgrade.upgradeList[0].lv / 3000f) / (4.5f + C_Game.instance.Stage / 7f);
+                                    respawnTime = (Value.MAKE_ENEMY_TIME - C_Data.instance.upgrade.upgradeList[0].lv / 3000f) / (4.5f + C_Game.instance.Stage / 7f);
                                     break;
                                 case Enum.PATTERN.GUN:
-                                    responTime = (Value.MAKE_ENEMY_TIME - C_Data.instance.upgrade.upgradeList[0].lv / 3000f) / (1.1f + C_Game.instance.Stage / 7f);
+                                    respawnTime = (Value.MAKE_ENEMY_TIME - C_Data.instance.upgrade.upgradeList[0].lv / 3000f) / (1.1f + C_Game.instance.Stage / 7f);
                                     break;
                                 case Enum.PATTERN.BIG:
                                     // BIG ignores upgrades and falls by 0.1 s per stage, e.g.
                                     // stage 20 waits 5 s; from stage 70 on it is zero or negative.
-                                    responTime = 7f - (C_Game.instance.Stage)/10f;
+                                    respawnTime = 7f - (C_Game.instance.Stage)/10f;
                                     break;
                                 default:
                                     break;
                             }
 
                             enemy.GetComponent<IEnemy>().Move(pattern);
-                            yield return new WaitForSeconds(responTime);
+                            yield return new WaitForSeconds(respawnTime);
                         }
                         else yield return null;
                     }

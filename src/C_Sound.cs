@@ -162,10 +162,10 @@ public class C_Sound : MonoBehaviour
     {
         // Music resumes by itself 2.5 seconds after pausing.
         musicSource.Pause();
-        StartCoroutine(RestartMuic());
+        StartCoroutine(RestartMusic());
     }
 
-    IEnumerator RestartMuic()
+    IEnumerator RestartMusic()
     {
         yield return new WaitForSeconds(2.5f);
         musicSource.UnPause();

@@ -29,7 +29,7 @@ public class ChainEffect : MonoBehaviour
     {
         while (true)
         {
-            GameObject nextTarget = FindNearestEnemey();
+            GameObject nextTarget = FindNearestEnemy();
 
             // Null is added too, but the list is cleared in that branch.
             enemyList.Add(nextTarget);
@@ -112,7 +112,7 @@ public class ChainEffect : MonoBehaviour
     /// <summary>
     /// Returns the nearest enemy not yet chained, whether it is active or not; null ends the chain.
     /// </summary>
-    GameObject FindNearestEnemey()
+    GameObject FindNearestEnemy()
     {
         Vector2 position = gameObject.transform.position;
         float distance = Mathf.Infinity;

@@ -14,7 +14,7 @@ public class GuideBullet : Bullet
         {
             // Re-picks the nearest active enemy each pass, so a lost target is replaced on the
             // next frame.
-            chooseObject = FindNearestEnemey();
+            chooseObject = FindNearestEnemy();
             myPosition = transform.position;
             // Lerp restarts from the current position whenever a new target is chosen.
             currentLerpDistance = 0;
@@ -52,7 +52,7 @@ public class GuideBullet : Bullet
     /// <summary>
     /// Returns null when no candidate exists; in the select scene inactive enemies are not skipped.
     /// </summary>
-    GameObject FindNearestEnemey()
+    GameObject FindNearestEnemy()
     {
         Vector2 position = gameObject.transform.position;
         float distance = Mathf.Infinity;

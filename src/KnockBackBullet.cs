@@ -13,7 +13,7 @@ public class KnockBackBullet : Bullet
         }
     }
     /// <summary>
-    /// Replaces the base trigger so that hitting a target also starts DisableObejct.
+    /// Replaces the base trigger so that hitting a target also starts DisableObject.
     /// </summary>
     public override void OnTriggerEnter2D(Collider2D c)
     {
@@ -29,7 +29,7 @@ public class KnockBackBullet : Bullet
             // is active.
             if (this.gameObject.activeSelf == true)
             {
-                StartCoroutine(DisableObejct());
+                StartCoroutine(DisableObject());
             }
             
         }

@@ -248,20 +248,20 @@ public class NormalEnemy : MonoBehaviour, IEnemy
 
         // 30 per quadrant with the default 10, so thresholds are 10, 40, 70 and 100 and every roll
         // from 0 to 99 gets a direction.
-        var test = (100 - rightBottomPercent) / 3;
+        var otherPercent = (100 - rightBottomPercent) / 3;
         if (random < rightBottomPercent)
         {
              direction = new Vector2(Random.Range(0f, 1f), Random.Range(-1f, 0f)).normalized;
         }
-        else if (random < rightBottomPercent + test)
+        else if (random < rightBottomPercent + otherPercent)
         {
              direction = new Vector2(Random.Range(0f, 1f), Random.Range(0f, 1f)).normalized;
         }
-        else if (random < rightBottomPercent + test * 2)
+        else if (random < rightBottomPercent + otherPercent * 2)
         {
              direction = new Vector2(Random.Range(-1f, 0f), Random.Range(-1f, 0f)).normalized;
         }
-        else if (random < rightBottomPercent + test * 3)
+        else if (random < rightBottomPercent + otherPercent * 3)
         {
              direction = new Vector2(Random.Range(-1f, 0f), Random.Range(0f, 1f)).normalized;
         }
@@ -288,20 +288,20 @@ public class NormalEnemy : MonoBehaviour, IEnemy
         var random = Random.Range(0, 100);
         Vector2 direction = Vector2.zero;
 
-        var test = (100 - rightBottomPercent) / 3;
+        var otherPercent = (100 - rightBottomPercent) / 3;
         if (random < rightBottomPercent)
         {
             direction = new Vector2(Random.Range(0f, 1f), Random.Range(-1f, 0f)).normalized;
         }
-        else if (random < rightBottomPercent + test)
+        else if (random < rightBottomPercent + otherPercent)
         {
             direction = new Vector2(Random.Range(0f, 1f), Random.Range(0f, 1f)).normalized;
         }
-        else if (random < rightBottomPercent + test * 2)
+        else if (random < rightBottomPercent + otherPercent * 2)
         {
             direction = new Vector2(Random.Range(-1f, 0f), Random.Range(-1f, 0f)).normalized;
         }
-        else if (random < rightBottomPercent + test * 3)
+        else if (random < rightBottomPercent + otherPercent * 3)
         {
             direction = new Vector2(Random.Range(-1f, 0f), Random.Range(0f, 1f)).normalized;
         }
@@ -324,20 +324,20 @@ public class NormalEnemy : MonoBehaviour, IEnemy
         var random = Random.Range(0, 100);
         Vector2 direction = Vector2.zero;
 
-        var test = (100 - rightBottomPercent) / 3;
+        var otherPercent = (100 - rightBottomPercent) / 3;
         if (random < rightBottomPercent)
         {
             direction = new Vector2(Random.Range(0f, 1f), Random.Range(-1f, 0f)).normalized;
         }
-        else if (random < rightBottomPercent + test)
+        else if (random < rightBottomPercent + otherPercent)
         {
             direction = new Vector2(Random.Range(0f, 1f), Random.Range(0f, 1f)).normalized;
         }
-        else if (random < rightBottomPercent + test * 2)
+        else if (random < rightBottomPercent + otherPercent * 2)
         {
             direction = new Vector2(Random.Range(-1f, 0f), Random.Range(-1f, 0f)).normalized;
         }
-        else if (random < rightBottomPercent + test * 3)
+        else if (random < rightBottomPercent + otherPercent * 3)
         {
             direction = new Vector2(Random.Range(-1f, 0f), Random.Range(0f, 1f)).normalized;
         }
@@ -370,20 +370,20 @@ public class NormalEnemy : MonoBehaviour, IEnemy
         var random = Random.Range(0, 100);
         Vector2 direction = Vector2.zero;
 
-        var test = (100 - rightBottomPercent) / 3;
+        var otherPercent = (100 - rightBottomPercent) / 3;
         if (random < rightBottomPercent)
         {
             direction = new Vector2(Random.Range(0f, 1f), Random.Range(-1f, 0f)).normalized;
         }
-        else if (random < rightBottomPercent + test)
+        else if (random < rightBottomPercent + otherPercent)
         {
             direction = new Vector2(Random.Range(0f, 1f), Random.Range(0f, 1f)).normalized;
         }
-        else if (random < rightBottomPercent + test * 2)
+        else if (random < rightBottomPercent + otherPercent * 2)
         {
             direction = new Vector2(Random.Range(-1f, 0f), Random.Range(-1f, 0f)).normalized;
         }
-        else if (random < rightBottomPercent + test * 3)
+        else if (random < rightBottomPercent + otherPercent * 3)
         {
             direction = new Vector2(Random.Range(-1f, 0f), Random.Range(0f, 1f)).normalized;
         }
@@ -473,7 +473,7 @@ public class NormalEnemy : MonoBehaviour, IEnemy
         }
     }
 
-    IEnumerator AttackedEffect(float hp)
+    IEnumerator AttackedEffect(float attack)
     {
         sr.DOFade(0, 0.1f).OnComplete(() => sr.DOFade(1, 0.1f));
         yield return attackedTime;

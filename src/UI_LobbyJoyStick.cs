@@ -98,7 +98,7 @@ public class UI_LobbyJoyStick : MonoBehaviour, IDragHandler, IPointerUpHandler, 
             SetImageActivation(facebook);
             SetImageDisabled(setting);
             // The facebook slot opens the external link as soon as the pointer is released there.
-            InitRandomUI();
+            InitFacebookUI();
         }
         else
         {
@@ -182,7 +182,7 @@ public class UI_LobbyJoyStick : MonoBehaviour, IDragHandler, IPointerUpHandler, 
         UI_Lobby.instance.SettingUI();
     }
 
-    void InitRandomUI()
+    void InitFacebookUI()
     {
         UI_Lobby.instance.FacebookUI();
     }
