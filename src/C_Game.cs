@@ -33,7 +33,7 @@ public class C_Game : MonoBehaviour
         set
         {
             stage = value;
-            killEnemyUpTime = 0.9f - ((float)stage / 50f);
+            killEnemyUpTime = 0.9f - stage / 50f;
             if(killEnemyUpTime <= 0)
             {
                 killEnemyUpTime = 0.05f;
@@ -355,7 +355,7 @@ public class C_Game : MonoBehaviour
         UI_Game.instance.timeText.gameObject.SetActive(false);
         UI_Game.instance.mark.SetActive(true);
         UI_Game.instance.mark.GetComponent<SpriteRenderer>().DOFade(0.2f, 0.2f).SetLoops(-1, LoopType.Yoyo);
-        yield return new WaitForSeconds(4.5f + ((float)stage / 3f));
+        yield return new WaitForSeconds(4.5f + stage / 3f);
          
         patternTime = false;
         // Kill the endless yoyo fade and restore full alpha before hiding, so the next pattern

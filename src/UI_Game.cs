@@ -350,7 +350,7 @@ public class UI_Game : MonoBehaviour {
             buttonState = Enum.BUTTON.Touch;
 
             // Flips the stored setting; the setter saves it, then the icon is refreshed.
-            C_Data.instance.Sound = C_Data.instance.Sound ? false : true;
+            C_Data.instance.Sound = !C_Data.instance.Sound;
             InitSoundSprite();
 
             buttonState = Enum.BUTTON.NotTouch;
@@ -362,7 +362,7 @@ public class UI_Game : MonoBehaviour {
             C_Sound.instance.PlayButton();
             buttonState = Enum.BUTTON.Touch;
 
-            C_Data.instance.Music = C_Data.instance.Music ? false : true;
+            C_Data.instance.Music = !C_Data.instance.Music;
             InitMusicSprite();
 
             buttonState = Enum.BUTTON.NotTouch;

@@ -65,7 +65,7 @@ public class UI_Lobby : MonoBehaviour
 
         // The rate prompt appears once: it needs a best count of at least 800, and Rateus is set
         // at the same moment so later visits skip it.
-        if(C_Data.instance.BestCount >= 800 && !(bool)C_Data.instance.Rateus)
+        if(C_Data.instance.BestCount >= 800 && !C_Data.instance.Rateus)
         {
             rateUsPopup = true;
             C_Data.instance.Rateus = true;

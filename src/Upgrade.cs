@@ -199,7 +199,7 @@ public class Upgrade : MonoBehaviour
     /// </summary>
     public void SetUpgradeActive()
     {
-        if((first_cost + (100 * (lv * (lv - 1)))) * grade > (int)C_Data.instance.Coin)
+        if((first_cost + (100 * (lv * (lv - 1)))) * grade > C_Data.instance.Coin)
         {
             coin.DOFade(0.2f, 0);
             T_UPGRADE.DOFade(0.2f, 0);
