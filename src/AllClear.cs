@@ -11,7 +11,7 @@ public class AllClear : SubUnit
 {
     private void Start()
     {
-        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.allClearPool, gameObject);
+        SetSubUnit(transform.parent, BulletPools.instance.allClearPool, gameObject);
     }
 
     public override IEnumerator Shoot()

@@ -7,6 +7,6 @@ public class AllStop : SubUnit
 {
     private void Start()
     {
-        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.allStopPool, gameObject);
+        SetSubUnit(transform.parent, BulletPools.instance.allStopPool, gameObject);
     }
 }

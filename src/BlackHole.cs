@@ -7,6 +7,6 @@ public class BlackHole : SubUnit
 {
     private void Start()
     {
-        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.blackHolePool, gameObject);
+        SetSubUnit(transform.parent, BulletPools.instance.blackHolePool, gameObject);
     }
 }

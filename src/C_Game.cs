@@ -325,7 +325,7 @@ public class C_Game : MonoBehaviour
     /// </summary>
     public void MakeSubUnit(GameObject item)
     {
-        Transform subUnit = Instantiate<Transform>(C_Data.instance.ReturnSubUnit("SPLASH"), new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0), instance.subUnitParent).transform;
+        Transform subUnit = Instantiate(C_Data.instance.ReturnSubUnit("SPLASH"), new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0), instance.subUnitParent);
         SplashNumber++;
         // Takes the angle of the picked item's position seen from the origin, minus 90 so the
         // unit's local up axis points along it. A position of (0, 1) gives 0.
@@ -586,8 +586,7 @@ public class C_Game : MonoBehaviour
                     var main = itemParticle.GetComponent<ParticleSystem>().main;
                     // The particle takes the sprite's colour with a random alpha between 0.5 and
                     // 1.
-                    Color _color = new Color(color.r, color.g, color.b, Random.Range(0.5f, 1f));
-                    main.startColor = _color;
+                    main.startColor = new Color(color.r, color.g, color.b, Random.Range(0.5f, 1f));
                 }
                 if (C_Data.instance.Tutorial == true)
                 {

@@ -135,7 +135,7 @@ public class C_Select : MonoBehaviour
         else
         {
             // Preview sub-units are placed at height 10.21, shrunk to 0.8 and turned 180 degrees.
-            var subUnit = Instantiate(C_Data.instance.ReturnSubUnit(name), new Vector3(0, 10.21f, 0), new Quaternion(0, 0, 0, 0), subUnitParent).transform;
+            var subUnit = Instantiate(C_Data.instance.ReturnSubUnit(name), new Vector3(0, 10.21f, 0), new Quaternion(0, 0, 0, 0), subUnitParent);
             subUnit.localScale = new Vector3(0.8f, 0.8f, 1);
             subUnit.eulerAngles = new Vector3(0, 0, 180f);
             subUnit.GetChild(0).GetComponent<SubUnit>().StartShoot();

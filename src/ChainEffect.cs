@@ -91,7 +91,7 @@ public class ChainEffect : MonoBehaviour
         while (true)
         {
 
-            if (target.transform.gameObject.activeSelf == false)
+            if (target.activeSelf == false)
             {
                 // Killing the tween skips OnComplete, so a vanished target takes no hit and gets
                 // no sound.

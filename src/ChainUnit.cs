@@ -7,6 +7,6 @@ public class ChainUnit : SubUnit
 {
     private void Start()
     {
-        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.chainPool, gameObject);
+        SetSubUnit(transform.parent, BulletPools.instance.chainPool, gameObject);
     }
 }

@@ -18,7 +18,7 @@ public class D_Store
     /// </summary>
     void LoadStoreData()
     {
-        TextAsset json = Resources.Load($"Json/Store") as TextAsset;
+        TextAsset json = Resources.Load("Json/Store") as TextAsset;
         storeInfo = JsonHelper.FromJson<StoreInfo>(json.text);
         storeMaxValue = storeInfo.Length;
     }

@@ -7,6 +7,6 @@ public class GuideUnit : SubUnit
 {
     private void Start()
     {
-        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.guidPool, gameObject);
+        SetSubUnit(transform.parent, BulletPools.instance.guidPool, gameObject);
     }
 }

@@ -63,7 +63,7 @@ public class Item : MonoBehaviour
 
     public void MakeSubUnit()
     {
-        var subUnit = Instantiate(C_Data.instance.ReturnSubUnit(itemName.ToString()), new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0), C_Game.instance.subUnitParent).transform;
+        var subUnit = Instantiate(C_Data.instance.ReturnSubUnit(itemName.ToString()), new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0), C_Game.instance.subUnitParent);
 
         // Cases must match the UPGRADE value text exactly. Other values still spawn a sub-unit but
         // are not counted.

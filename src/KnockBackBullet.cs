@@ -7,9 +7,7 @@ public class KnockBackBullet : Bullet
     {
         if (c.gameObject.activeSelf)
         {
-            IEnemy e = c.gameObject.GetComponent<IEnemy>();
-
-            e.OnCollisionBullet(attack, Enum.CONDITION.KNOCKBACK);
+            c.gameObject.GetComponent<IEnemy>().OnCollisionBullet(attack, Enum.CONDITION.KNOCKBACK);
         }
     }
     /// <summary>

@@ -7,6 +7,6 @@ public class KnockBackUnit : SubUnit
 {
     private void Start()
     {
-        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.knockbackPool, gameObject);
+        SetSubUnit(transform.parent, BulletPools.instance.knockbackPool, gameObject);
     }
 }

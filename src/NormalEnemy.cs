@@ -365,8 +365,7 @@ public class NormalEnemy : MonoBehaviour, IEnemy
     {
         transform.DOKill();
         // Shrinks whatever scale the enemy has right now, after stopping the pop-in.
-        float randoms = Random.Range(0.5f, 1f);
-        transform.localScale = transform.localScale * randoms;
+        transform.localScale = transform.localScale * Random.Range(0.5f, 1f);
         var random = Random.Range(0, 100);
         Vector2 direction = Vector2.zero;
 
@@ -450,8 +449,7 @@ public class NormalEnemy : MonoBehaviour, IEnemy
             if (C_Game.instance == null)
             {
                 time += 0.005f;
-                Vector2 newDirection = Vector2.Lerp(transform.position, C_Select.instance.target.position, time);
-                transform.position = newDirection;
+                transform.position = Vector2.Lerp(transform.position, C_Select.instance.target.position, time);
                 if (time > 0.05f)
                 {
                     knockback = false;
@@ -461,8 +459,7 @@ public class NormalEnemy : MonoBehaviour, IEnemy
             else
             {
                 time += 0.005f;
-                Vector2 newDirection = Vector2.Lerp(transform.position, C_Game.instance.target.position, time);
-                transform.position = newDirection;
+                transform.position = Vector2.Lerp(transform.position, C_Game.instance.target.position, time);
                 if (time > 0.1f)
                 {
                     knockback = false;

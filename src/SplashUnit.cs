@@ -7,6 +7,6 @@ public class SplashUnit : SubUnit
 {
     private void Start()
     {
-        SetSubUnit(gameObject.transform.parent.transform, BulletPools.instance.splashPool, gameObject);
+        SetSubUnit(transform.parent, BulletPools.instance.splashPool, gameObject);
     }
 }
